@@ -124,24 +124,24 @@ internal static class Program
             Log.Info("Profiler: " + (Profiler.Enabled ? "on" : "off"));
         }
 
-        long t = Profiler.StartSection();
+        long sectionStart = Profiler.StartSection();
         Scene.StartPending();
         Scene.UpdateEntities(delta);
-        Profiler.SetUpdateMs(Profiler.EndSectionMs(t));
+        Profiler.SetUpdateMs(Profiler.EndSectionMs(sectionStart));
 
-        t = Profiler.StartSection();
+        sectionStart = Profiler.StartSection();
         Physics2D.AccumulateAndStep(delta);
-        Profiler.SetPhysicsMs(Profiler.EndSectionMs(t));
+        Profiler.SetPhysicsMs(Profiler.EndSectionMs(sectionStart));
 
-        t = Profiler.StartSection();
+        sectionStart = Profiler.StartSection();
         Scene.LateUpdateEntities(delta);
         Camera.Main.Update(delta);
-        Profiler.SetUpdateMs(Profiler.UpdateMs + Profiler.EndSectionMs(t));
+        Profiler.SetUpdateMs(Profiler.UpdateMs + Profiler.EndSectionMs(sectionStart));
 
-        t = Profiler.StartSection();
+        sectionStart = Profiler.StartSection();
         Scene.RenderEntities();
         Scene.DestroyQueuedEntities();
-        Profiler.SetRenderMs(Profiler.EndSectionMs(t));
+        Profiler.SetRenderMs(Profiler.EndSectionMs(sectionStart));
         Profiler.EndFrame(delta);
     }
 }
