@@ -73,8 +73,8 @@ internal static class Program
 
     internal static Entity CreateMainEntity(string assemblyPath, string mainClass)
     {
-        var asm = AssemblyLoadContext.Default.LoadFromAssemblyPath(assemblyPath);
-        Type? type = asm.GetType(mainClass, false, false) ?? asm.GetTypes().FirstOrDefault(t => t.Name == mainClass);
+        var assembly = AssemblyLoadContext.Default.LoadFromAssemblyPath(assemblyPath);
+        Type? type = assembly.GetType(mainClass, false, false) ?? assembly.GetTypes().FirstOrDefault(t => t.Name == mainClass);
         if (type == null) throw new InvalidOperationException($"Main class '{mainClass}' was not found in {assemblyPath}.");
         if (!typeof(Entity).IsAssignableFrom(type)) throw new InvalidOperationException($"Main class '{mainClass}' must inherit from Engine.Entity.");
         Entity? entity = Activator.CreateInstance(type) as Entity;
